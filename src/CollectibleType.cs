@@ -1,0 +1,7 @@
+public enum CollectibleType
+{
+    Coin,
+    Key,
+    Fruit,
+    Clock
+}

@@ -1,0 +1,6 @@
+public enum Orientation
+{
+    Up,
+    Right,
+    Forward
+}
