@@ -35,12 +35,14 @@ public class BallUI : MonoBehaviour
     }
     public void UnlockBall()
     {
-        // The UI switches to equip before the coin check runs, so it shows unlocked even when the
-        // purchase fails for lack of coins.
-        price.gameObject.SetActive(false);
-        buyButton.SetActive(false);
-        equipButton.SetActive(true);
+        // The UI switches to equip only when the coin check unlocked the ball.
         BallCollection.instance.UnlockBall(data.id);
+        if (data.unlocked)
+        {
+            price.gameObject.SetActive(false);
+            buyButton.SetActive(false);
+            equipButton.SetActive(true);
+        }
     }
     public void EquipBall()
     {
