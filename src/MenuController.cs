@@ -167,7 +167,7 @@ public class MenuController : MonoBehaviour
         if (!levelsIn)
         {
             StartCoroutine(FadeInLevels());
-            ;
+            levelsIn = true;
         }
 
         bootlegText.gameObject.SetActive(true);

@@ -11,13 +11,6 @@ public class MenuTests
     static MenuController Menu => MenuController.instance;
     static AudioManager Audio => AudioManager.instance;
 
-    /// <summary>Boots with the store not yet set up, as a new process does (its controller is static).</summary>
-    internal static string Boot(string folder = null)
-    {
-        PurchaseManager.m_StoreController = null;
-        return Play.Boot(folder);
-    }
-
     /// <summary>Changes the data, saves it and boots again on the same save folder.</summary>
     internal static void Reboot(Action change)
     {
@@ -38,7 +31,7 @@ public class MenuTests
     [Fact]
     public void Boot_WritesDefaultsAndOpensMenu()
     {
-        Boot();
+        Play.Boot();
         Assert.Equal("MainMenu", Host.activeScene);
         Assert.Equal(50, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(1, PlayerPrefs.GetInt("UnlockedBall0"));
@@ -48,7 +41,7 @@ public class MenuTests
     [Fact]
     public void Boot_LoadsSavedValuesAndMutes()
     {
-        Boot();
+        Play.Boot();
         Reboot(() => { Data.coins = 7; Data.soundOn = false; Data.unlockedBalls[2] = true; });
         Assert.True(Data.coins == 7 && !Data.soundOn && Data.musicOn && BallCollection.instance.balls[2].unlocked);
         Assert.True(Audio.sounds.All(s => s.source.mute) && Audio.music.All(s => !s.source.mute));
@@ -59,7 +52,7 @@ public class MenuTests
     [Fact]
     public void MainMenu_MusicCoinsTogglesBanner()
     {
-        Boot();
+        Play.Boot();
         Assert.True(Audio.IsPlaying("MainMenu"));
         Assert.Equal("Coins: 0050", Menu.coinsText.text);
         Assert.Equal("Coins: 0050", Menu.bootlegText.text);
@@ -71,7 +64,7 @@ public class MenuTests
     [Fact]
     public void MainMenu_ProgressPremiumAndSettingsFromSave()
     {
-        Boot();
+        Play.Boot();
         Reboot(() => { Data.levelsPassed = 19; Data.premium = true; Data.soundOn = false; Data.coins = 1234; });
         MenuSpinner spinner = Play.Find<MenuSpinner>("MenuSpinner");
         Assert.True(spinner.viking.activeSelf && spinner.greek.activeSelf);
@@ -84,7 +77,7 @@ public class MenuTests
     [Fact]
     public void MainMenu_StopsThemeTrackAfterALevel()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Play");
         Play.Tap("Level", 1);
         Assert.True(Audio.IsPlaying("Egypt") && !Audio.IsPlaying("MainMenu"));
@@ -96,12 +89,12 @@ public class MenuTests
     [Fact]
     public void Overlays_OpenAndReturnToMain()
     {
-        Boot();
+        Play.Boot();
         foreach (var (button, overlay) in new[] { ("Play", Menu.levelsOverlay), ("Settings", Menu.settingsOverlay), ("Shop", Menu.shopOverlay) })
         {
             Play.Tap(button);
             Assert.True(overlay.gameObject.activeSelf && overlay.alpha == 1f && Menu.blurImage.activeSelf && !Menu.onTheMenu);
-            Assert.Equal(button == "Shop", Menu.coinsText.gameObject.activeSelf);
+            Assert.True(button == "Shop" == Menu.coinsText.gameObject.activeSelf && button != "Shop" == Menu.bootlegText.gameObject.activeSelf);
             Play.Tap("Back");
             Assert.True(!overlay.gameObject.activeSelf && !Menu.blurImage.activeSelf && Menu.onTheMenu && Menu.coinsText.gameObject.activeSelf);
         }
@@ -110,7 +103,7 @@ public class MenuTests
     [Fact]
     public void Overlays_LevelButtonsPopInOnlyOnce()
     {
-        Boot();
+        Play.Boot();
         for (int open = 0; open < 2; open++)
         {
             Assert.True(Program.Tap("Play"));
@@ -126,13 +119,13 @@ public class MenuTests
     [Fact]
     public void Escape_ReturnsFromOverlayQuitsOnMainLeavesLevel()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Settings");
         Escape();
         Assert.True(!Menu.settingsOverlay.gameObject.activeSelf && Menu.onTheMenu && !Host.quitRequested);
         Escape();
         Assert.True(Host.quitRequested);
-        Boot();
+        Play.Boot();
         Play.Tap("Play");
         Play.Tap("Level", 1);
         Assert.Equal("Game", Host.activeScene);
@@ -144,7 +137,7 @@ public class MenuTests
     [Fact]
     public void LevelSelection_UnlockedLevelOpensGame()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Play");
         Play.Tap("Level", 1);
         Assert.Equal("Game", Host.activeScene);
@@ -154,7 +147,7 @@ public class MenuTests
     [Fact]
     public void LevelSelection_StatesFromProgress()
     {
-        Boot();
+        Play.Boot();
         Reboot(() => Data.levelsPassed = 2);
         Play.Tap("Play");
         Assert.True(Level(2).unlocked && Level(2).wonImage.activeSelf && !Level(2).lockedImage.activeSelf);
@@ -172,7 +165,7 @@ public class MenuTests
     [Fact]
     public void Settings_SoundSwitchMutesAndSaves()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Settings");
         Play.Tap("Sound");
         Assert.True(Audio.sounds.All(s => s.source.mute) && !Menu.soundToggle.onObject.activeSelf);
@@ -182,7 +175,7 @@ public class MenuTests
     [Fact]
     public void Settings_MusicSwitchBackAndForthLinksLeaderboard()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Settings");
         Play.Tap("Music");
         Assert.True(Audio.music.All(s => s.source.mute) && Menu.musicToggle.offObject.activeSelf && Audio.sounds.All(s => !s.source.mute));
@@ -202,7 +195,7 @@ public class MenuTests
         try
         {
             CultureInfo.CurrentUICulture = new CultureInfo("es-ES");
-            Boot();
+            Play.Boot();
             Assert.Equal("Monedas: 0050", Menu.coinsText.text);
         }
         finally { CultureInfo.CurrentUICulture = old; }
@@ -219,7 +212,7 @@ public class MenuTests
                 ("fr-FR", "Pièces : ", "Réglages", "Boule d'or"), ("de-DE", "Coins: ", "Settings", "Gold ball") })
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(culture);
-                Boot();
+                Play.Boot();
                 Assert.Equal(coins + "0050", Menu.coinsText.text);
                 Play.Tap("Settings");
                 Assert.Equal(settings, Play.Find<TMPro.TextMeshProUGUI>("SettingsTitle").text);
@@ -235,16 +228,16 @@ public class MenuTests
     [Fact]
     public void Audio_ButtonClickPlaysItsSound()
     {
-        Boot();
+        Play.Boot();
         Host.logs.Clear();
         Play.Tap("Settings");
         Assert.True(Play.Logged("Audio: Click") && !Play.Logged("(muted)"));
     }
 
     [Fact]
-    public void Audio_TracksSoundsStopAndMute()
+    public void Audio_TracksSoundsAndStop()
     {
-        Boot();
+        Play.Boot();
         Audio.PlayMusic("Greek");
         Audio.PlaySFX("Coin");
         Audio.PlaySFX("NoSuchSound");
@@ -257,7 +250,7 @@ public class MenuTests
 
     static Swipe StartSwipes()
     {
-        Boot();
+        Play.Boot();
         Play.Tap("Play");
         Play.Tap("Level", 1);
         return UnityEngine.Object.FindObjectOfType<Swipe>();
@@ -311,7 +304,7 @@ public class MenuTests
     [Fact]
     public void Services_StartAtBoot()
     {
-        Boot();
+        Play.Boot();
         Assert.True(Play.Logged("OnInitialized: PASS") && Play.Logged("Firebase: dependencies checked") && Play.Logged("OneSignal: initialised onesignal-app"));
     }
 }

@@ -17,6 +17,7 @@ public static class Play
         IntersceneData.currentLevel = 0;
         IntersceneData.gamesPlayed = 0;
         StoreStandIn.approvePurchases = false;
+        PurchaseManager.m_StoreController = null;
         Program.Start();
         return saveFolder;
     }

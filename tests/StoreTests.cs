@@ -16,7 +16,7 @@ public class StoreTests
     [Fact]
     public void Shop_OneEntryPerBall()
     {
-        MenuTests.Boot();
+        Play.Boot();
         Play.Tap("Shop");
         BallUI[] entries = Entries();
         Assert.Equal(new[] { "Stone ball", "Gold ball", "Ice ball" }, entries.Select(e => e.title.text));
@@ -29,7 +29,7 @@ public class StoreTests
     [Fact]
     public void Shop_BuyButtonStaysWithTooFewCoinsAndSwitchesWithEnough()
     {
-        MenuTests.Boot();
+        Play.Boot();
         Play.Tap("Shop");
         Play.Tap("Buy", 2);
         BallUI[] entries = Entries();
@@ -46,7 +46,7 @@ public class StoreTests
     [Fact]
     public void Shop_EquippedBallIsSavedAndUsedInTheNextLevel()
     {
-        MenuTests.Boot();
+        Play.Boot();
         Play.Tap("Shop");
         Play.Tap("Buy", 1);
         Play.Tap("Equip", 2);
@@ -64,7 +64,7 @@ public class StoreTests
     [Fact]
     public void Purchases_PricesShownAndMenuPurchaseRefused()
     {
-        MenuTests.Boot();
+        Play.Boot();
         Play.Tap("Shop");
         Assert.Equal(1.99m + " EUR", Play.Find<TextMeshProUGUI>("PricePremium").text);
         Assert.Equal(2.99m + " EUR", Play.Find<TextMeshProUGUI>("Price500").text);
@@ -78,7 +78,7 @@ public class StoreTests
     [Fact]
     public void Purchases_ApprovedGrantAndSave()
     {
-        MenuTests.Boot();
+        Play.Boot();
         StoreStandIn.approvePurchases = true;
         Play.Tap("Shop");
         int[] expected = { 150, 450, 950 };

@@ -18,10 +18,10 @@ namespace Firebase
         {
             get
             {
+                // Read from the continuation's thread, so it logs nothing.
                 if (instance == null)
                 {
                     instance = new FirebaseApp();
-                    Debug.Log("Firebase: app ready");
                 }
                 return instance;
             }

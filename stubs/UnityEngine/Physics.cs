@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static readonly List<BoxCollider> colliders = new List<BoxCollider>();
         static HashSet<(int, int)> touching = new HashSet<(int, int)>();
@@ -80,7 +80,7 @@ namespace UnityEngine
         /// distance 0. The distance from a box to the moving centre is convex in the travel, so its least value is found
         /// by ternary search and the first touch by bisection.
         /// </summary>
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = AllLayers)
         {
             Vector3 dir = direction.normalized;
             float length = Math.Min(maxDistance, 100000f);
@@ -114,7 +114,7 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = AllLayers)
         {
             RaycastHit[] hits = SphereCastAll(origin, 0f, direction, maxDistance, layerMask);
             hitInfo = hits.FirstOrDefault();
