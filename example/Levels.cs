@@ -6,7 +6,7 @@ using UnityEngine;
 /// Level prefabs "Levels/Level1" to "Levels/Level50"; level N uses map (N - 1) % 8. A map lists its rows north
 /// (+z) first, one column per x, on the top face (y = 0): '.' waypoint, 'S' start (the world origin, facing +z),
 /// 'K' key, 'C' coin, 'T' clock, 'G' goal, 't' colour tile, 'B' breakable block, 'O' obstacle crossing from x-1
-/// to x+1, 'X' spring trap, '#' stopper, ' ' nothing. A row with 'v' (twisters) is the edge: the rows north of
+/// to x+1, 'X' spring trap, '#' stopper on a waypoint, ' ' nothing. A row with 'v' (twisters) is the edge: the rows north of
 /// it run down the side face beyond that edge, one unit lower each.
 /// </summary>
 public static class Levels
@@ -18,7 +18,7 @@ public static class Levels
         ("G/./ /T/S", 20, true),
         ("G/K/./v/./K/S", -1, false),
         ("tt/tt/S", -1, false),
-        ("tK/tt/SG", 40, false),
+        ("t.K/t ./S.G", 40, false),
         ("G/X/./O/S", 30, true),
         ("G/./B/B/S", 30, true),
     };
@@ -67,7 +67,10 @@ public static class Levels
                 if (ch == 'v' || ch == '#')
                 {
                     Piece(ch == 'v' ? "Twister" : "Stopper", level, p, ch == 'v' ? "Twister" : "Stopper");
-                    continue;
+                    if (ch == 'v')
+                    {
+                        continue;
+                    }
                 }
                 GameObject waypoint = Piece("Waypoint", level, p, "Waypoint");
                 waypoint.layer = LayerMask.NameToLayer("Waypoints");

@@ -149,10 +149,6 @@ public class GameTests
     public void Movement_StopperBlocksAndDragsTurnLeftRightAround()
     {
         Begin(2);
-        GameObject beyond = Kit.AddObject("Waypoint");
-        beyond.tag = "Waypoint";
-        beyond.transform.position = new Vector3(0, 0, 3);
-        beyond.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
         Moves("uuu");
         Assert.True(Pos == new Vector3(0, 0, 2));
         Moves("l");
@@ -275,11 +271,18 @@ public class GameTests
         Moves("uudu");
         Assert.True(Shown(Game.defeatScreen) && !Ball.activeBall.activeSelf);
         Begin(6);
-        Moves("uulu");
-        Assert.True(Game.keys == 1 && !Goal.open);
-        Moves("lu");
-        Assert.True(Goal.open && Game.coloredAllTiles && !Game.gameOver);
-        Moves("u");
+        Moves("uu");
+        Assert.True(Game.coloredAllTiles && !Goal.open && !Game.gameOver);
+        Moves("luu");
+        Assert.True(Goal.open);
+        Moves("luu");
+        Assert.True(Shown(Game.victoryScreen));
+        Begin(6);
+        Moves("luuruu");
+        Assert.True(Game.keys == 1 && !Goal.open && !Game.coloredAllTiles);
+        Moves("ruuru");
+        Assert.True(Goal.open && !Game.gameOver);
+        Moves("uruu");
         Assert.True(Shown(Game.victoryScreen));
     }
 
