@@ -26,7 +26,7 @@ namespace UnityEngine
         internal static void Clear() { deltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
