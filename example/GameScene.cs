@@ -16,9 +16,7 @@ public static class GameScene
     static void Build()
     {
         Transform canvas = Kit.AddObject("Canvas").transform;
-        ScreenFader fader = Kit.Add<ScreenFader>("ScreenFader", canvas);
-        fader.fadeTime = 0.5f;
-        fader.blackImage = Kit.AddImage("Black", canvas, false);
+        ScreenFader fader = Kit.AddFader(canvas);
 
         GameController game = Kit.Add<GameController>("GameController");
         game.fader = fader;

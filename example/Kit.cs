@@ -52,6 +52,15 @@ public static class Kit
         return Add<Image>(name, parent, active);
     }
 
+    /// <summary>The scene's ScreenFader with its black image.</summary>
+    public static ScreenFader AddFader(Transform canvas)
+    {
+        ScreenFader fader = Add<ScreenFader>("ScreenFader", canvas);
+        fader.fadeTime = 0.5f;
+        fader.blackImage = AddImage("Black", canvas, false);
+        return fader;
+    }
+
     /// <summary>A button with the click sound, wired to onClick.</summary>
     public static Button AddButton(string name, Transform parent, UnityAction onClick, bool active = true)
     {

@@ -23,9 +23,7 @@ public static class MenuScene
         spinner.mayan = Kit.AddObject("MayanTemple", spinner.transform, false);
 
         Transform canvas = Kit.AddObject("Canvas").transform;
-        ScreenFader fader = Kit.Add<ScreenFader>("ScreenFader", canvas);
-        fader.fadeTime = 0.5f;
-        fader.blackImage = Kit.AddImage("Black", canvas, false);
+        ScreenFader fader = Kit.AddFader(canvas);
 
         MenuController menu = Kit.Add<MenuController>("MenuController");
         menu.fader = fader;
