@@ -66,7 +66,7 @@ public static class Levels
                 }
                 if (ch == 'v' || ch == '#')
                 {
-                    Piece(ch == 'v' ? "Twister" : "Stopper", level, p, ch == 'v' ? "Twister" : "Stopper");
+                    Piece(ch == 'v' ? "Twister" : "Stopper", level, p, ch == 'v' ? "Twister" : "Stopper").layer = LayerMask.NameToLayer("Waypoints");
                     if (ch == 'v')
                     {
                         continue;
@@ -135,7 +135,7 @@ public static class Levels
         return data.gameObject;
     }
 
-    /// <summary>A small trigger marker, so the scripts' long diagonal sweeps meet only what they should.</summary>
+    /// <summary>A small trigger marker, so the scripts' short sweeps meet only what they should.</summary>
     static GameObject Piece(string name, Transform parent, Vector3 position, string tag, float size = 0.2f)
     {
         GameObject piece = Kit.AddObject(name, parent);

@@ -182,9 +182,8 @@ public class WaypointMovement : MonoBehaviour
 
         RaycastHit[] hitsA;
         RaycastHit[] hitsB;
-        // The fourth argument lands in the maxDistance slot, not layerMask, so the layer bit is
-        // used as a cast distance and every layer is hit. Any Stopper in front marks a dead end.
-        hitsA = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.3f, Vector3.one, 1 << LayerMask.NameToLayer("Waypoints"));
+        // A short cast on the Waypoints layer; any Stopper in front marks a dead end.
+        hitsA = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.3f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
         for (int i = 0; i < hitsA.Length; i++)
         {
             RaycastHit hit = hitsA[i];
@@ -196,7 +195,7 @@ public class WaypointMovement : MonoBehaviour
 
         if (!foundWay.deadEnd)
         {
-            hitsA = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.3f, Vector3.one * 0.1f, 1 << LayerMask.NameToLayer("Waypoints")); // Upfront Check
+            hitsA = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.3f, Vector3.one * 0.1f, 0.1f, 1 << LayerMask.NameToLayer("Waypoints")); // Upfront Check
             for (int i = 0; i < hitsA.Length; i++)
             {
                 RaycastHit hit = hitsA[i];
@@ -216,7 +215,7 @@ public class WaypointMovement : MonoBehaviour
             {
                 // Runs only when nothing is found level ahead: looks one unit forward and one unit
                 // down for a waypoint below the edge.
-                hitsB = Physics.SphereCastAll(transform.position + reference.transform.forward - reference.transform.up, 0.3f, Vector3.one, 1 << LayerMask.NameToLayer("Waypoints")); // Downward Check
+                hitsB = Physics.SphereCastAll(transform.position + reference.transform.forward - reference.transform.up, 0.3f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints")); // Downward Check
                 for (int i = 0; i < hitsB.Length; i++)
                 {
                     RaycastHit hit = hitsB[i];
@@ -226,7 +225,7 @@ public class WaypointMovement : MonoBehaviour
                         foundWay.target = hitsB[i].transform.position;
 
                         // Corner Check
-                        hitsB = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.5f, Vector3.one, 1 << LayerMask.NameToLayer("Waypoints"));
+                        hitsB = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.5f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
                         for (int c = 0; c < hitsB.Length; c++)
                         {
                             if (hitsB[c].collider.gameObject.CompareTag("Twister"))
@@ -250,7 +249,7 @@ public class WaypointMovement : MonoBehaviour
         bool foundReduction = false;
 
         RaycastHit[] hitsA;
-        hitsA = Physics.SphereCastAll(transform.position, 0.3f, Vector3.one, 1 << LayerMask.NameToLayer("Waypoints"));
+        hitsA = Physics.SphereCastAll(transform.position, 0.3f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
         for (int i = 0; i < hitsA.Length; i++)
         {
             RaycastHit hit = hitsA[i];

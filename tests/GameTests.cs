@@ -80,6 +80,16 @@ public class GameTests
         }
     }
 
+    /// <summary>A marker on the Waypoints layer, as the levels lay them, at a spot off the ball's path.</summary>
+    static void Marker(string tag, Vector3 position)
+    {
+        GameObject marker = Kit.AddObject(tag);
+        marker.tag = tag;
+        marker.layer = LayerMask.NameToLayer("Waypoints");
+        marker.transform.position = position;
+        marker.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+    }
+
     [Fact]
     public void GameStart_LoadsChosenLevelWithItsSettings()
     {
@@ -140,6 +150,7 @@ public class GameTests
     public void Movement_ForwardRollsToNextWaypointAndStartsClock()
     {
         Begin(1);
+        Marker("Stopper", new Vector3(1, 1, 2));
         Assert.True(!Game.gameStarted && Game.levelTime == 30f);
         Moves("u");
         Assert.True(Pos == new Vector3(0, 0, 1) && Game.gameStarted && Game.levelTime < 30f);
@@ -329,6 +340,7 @@ public class GameTests
     public void Death_FallHidesBallShakesCameraSpawnsEffectShowsDefeat()
     {
         Open(3);
+        Marker("Waypoint", new Vector3(1, 1, 3));
         FallIntoGap();
         Assert.True(!Ball.activeBall.activeSelf && !Ball.ball.GetComponent<MeshRenderer>().enabled && Play.Logged("CameraShaker: shake"));
         Assert.True(Play.Find<EffectLog>("DeathEffect(Clone)").transform.position == Pos && Pos.y < -1f);
