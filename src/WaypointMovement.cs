@@ -182,6 +182,7 @@ public class WaypointMovement : MonoBehaviour
 
         RaycastHit[] hitsA;
         RaycastHit[] hitsB;
+        RaycastHit[] hitsC;
         // A short cast on the Waypoints layer; any Stopper in front marks a dead end.
         hitsA = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.3f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
         for (int i = 0; i < hitsA.Length; i++)
@@ -225,15 +226,15 @@ public class WaypointMovement : MonoBehaviour
                         foundWay.target = hitsB[i].transform.position;
 
                         // Corner Check
-                        hitsB = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.5f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
-                        for (int c = 0; c < hitsB.Length; c++)
+                        hitsC = Physics.SphereCastAll(transform.position + reference.transform.forward, 0.5f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
+                        for (int c = 0; c < hitsC.Length; c++)
                         {
-                            if (hitsB[c].collider.gameObject.CompareTag("Twister"))
+                            if (hitsC[c].collider.gameObject.CompareTag("Twister"))
                             {
                                 // found is set only when a Twister is also present, so a drop
                                 // without a corner piece never starts RollDownward.
                                 foundWay.found = true;
-                                foundWay.tween = hitsB[c].transform.position;
+                                foundWay.tween = hitsC[c].transform.position;
                             }
                         }
                     }
