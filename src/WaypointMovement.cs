@@ -57,11 +57,10 @@ public class WaypointMovement : MonoBehaviour
     {
         reference = FindObjectOfType<ReferenceTransform>();
 
-        // The chosen ball model is placed at local height 1 before being parented. Because its
-        // parent is set afterwards, that position is read as world space.
+        // The chosen ball model is parented first, so its height of 1 is local to the ball.
         var activeBall = Instantiate(BallCollection.instance.balls[GameData.instance.activeBall].ball);
-        activeBall.transform.localPosition = new Vector3(0, 1, 0);
         activeBall.transform.parent = ball.transform;
+        activeBall.transform.localPosition = new Vector3(0, 1, 0);
         this.activeBall = activeBall;
 
         ballLight.color = BallCollection.instance.balls[GameData.instance.activeBall].lightColor;
