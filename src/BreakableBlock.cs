@@ -21,7 +21,7 @@ public class BreakableBlock : MonoBehaviour {
 		RaycastHit[] hits;
 		// Each cast looks one unit off the block along one axis; waypoints within 1.1 of the
 		// centre count as adjacent, so the six casts cover the neighbours on all sides.
-		hits = Physics.SphereCastAll(transform.position + new Vector3(0f,0f,1f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+		hits = Physics.SphereCastAll(transform.position + new Vector3(0f,0f,1f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -31,7 +31,7 @@ public class BreakableBlock : MonoBehaviour {
 				}
 			}
 			
-			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,0f,-1f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,0f,-1f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -41,7 +41,7 @@ public class BreakableBlock : MonoBehaviour {
 				}
 			}
 			
-			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,1f,0f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,1f,0f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -51,7 +51,7 @@ public class BreakableBlock : MonoBehaviour {
 				}
 			}
 			
-			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,-1f,0f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+			hits = Physics.SphereCastAll(transform.position + new Vector3(0f,-1f,0f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -61,7 +61,7 @@ public class BreakableBlock : MonoBehaviour {
 				}
 			}
 			
-			hits = Physics.SphereCastAll(transform.position + new Vector3(1f,0f,0f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+			hits = Physics.SphereCastAll(transform.position + new Vector3(1f,0f,0f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -71,7 +71,7 @@ public class BreakableBlock : MonoBehaviour {
 				}
 			}
 			
-			hits = Physics.SphereCastAll(transform.position + new Vector3(-1f,0f,0f),0.1f,Vector3.one * 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
+			hits = Physics.SphereCastAll(transform.position + new Vector3(-1f,0f,0f),0.1f,Vector3.one * 0.1f, 0.1f, (1<<LayerMask.NameToLayer("Waypoints")));
 		
 		for(int i = 0; i<hits.Length; i++)
 			{
@@ -120,6 +120,8 @@ public class BreakableBlock : MonoBehaviour {
 	}
 	public void Break()
 	{
+		// Ends a shake still running, so it no longer puts the block back while it falls.
+		StopAllCoroutines();
 		for(int i = 0; i<adjacentWayPoints.Count; i++)
 		{
 			// Destroying the neighbouring waypoints means the ball can no longer path over the

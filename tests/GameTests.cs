@@ -332,8 +332,11 @@ public class GameTests
         Assert.True(!blocks[0].fallen && blocks[0].transform.position == origin);
         Drag('u', 0.3f);
         Assert.True(blocks[0].fallen && blocks[0].transform.position.y < -2f && waypoint == null && Count("Audio: Break") == 1);
+        Assert.True(blocks[1].readyToBreak && Pos == new Vector3(0, 0, 2));
+        Drag('u', 0.3f);
+        Assert.True(blocks[1].fallen && blocks[1].transform.position.y < -2f && Pos == new Vector3(0, 0, 3));
         Run(1);
-        Assert.True(blocks[0] == null && blocks[1].readyToBreak && Pos == new Vector3(0, 0, 2));
+        Assert.True(blocks[0] == null);
     }
 
     [Fact]
