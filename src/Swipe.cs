@@ -86,7 +86,8 @@ public class Swipe : MonoBehaviour
                     swipeUp = true;
                 }
             }
-
+            // One swipe a gesture: the drag starts again from the next press.
+            Reset();
         }
 
     }

@@ -288,6 +288,10 @@ public class MenuTests
         Assert.False(swipe.tap || swipe.swipeRight);
         Mouse(true, 400, 530);
         Assert.True(swipe.swipeUp && !swipe.swipeRight);
+        Mouse(true, 400, 531);
+        Assert.False(swipe.swipeUp || swipe.isDraging);
+        Mouse(false, 400, 531);
+        Mouse(true, 400, 400);
         Mouse(true, 200, 450);
         Assert.True(swipe.swipeLeft);
         Mouse(false, 200, 450);
