@@ -74,6 +74,10 @@ public class NativeShareScript : MonoBehaviour
             AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
             intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
+            //Android 7 and later refuse a file link in an intent under the default VM policy
+            AndroidJavaClass strictMode = new AndroidJavaClass("android.os.StrictMode");
+            strictMode.CallStatic("setVmPolicy", new AndroidJavaObject("android.os.StrictMode$VmPolicy$Builder").Call<AndroidJavaObject>("build"));
+
             //Preparing uri from destination variable
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
@@ -83,7 +87,7 @@ public class NativeShareScript : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), message + " " + url);
 
             //Setting the type of the content to be shared to image
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             //Accessing the current activity
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

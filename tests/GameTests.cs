@@ -423,7 +423,7 @@ public class GameTests
         Assert.Contains("setAction(android.content.Intent.ACTION_SEND)", Intent());
         Assert.Contains("EXTRA_STREAM, android.net.Uri[parse(file://" + file + ")]", Intent());
         Assert.Contains("EXTRA_TEXT, I beat level 1 Can you beat it? " + Store + ")", Intent());
-        Assert.Contains("setType(image/jpeg)", Intent());
+        Assert.Contains("setType(image/png)", Intent());
         Run(1.5f);
         Assert.True(Game.victoryScreen.gameObject.activeSelf && !share.blocker.activeSelf && share.gameCamera.activeSelf && !share.shareCamera.activeSelf);
     }

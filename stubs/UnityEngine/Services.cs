@@ -213,6 +213,11 @@ namespace UnityEngine
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)this : default(T);
         }
 
+        public void CallStatic(string method, params object[] args)
+        {
+            calls.Add((method, args));
+        }
+
         public T CallStatic<T>(string method, params object[] args)
         {
             AndroidJavaObject result = new AndroidJavaObject(className);
