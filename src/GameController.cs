@@ -253,10 +253,10 @@ public class GameController : MonoBehaviour
         float percent = 0f;
         Color col = disappearingMaterial.color;
 
-        while (countdown < disappearingTime)
+        while (countdown < reappearingTime)
         {
             countdown += Time.deltaTime;
-            percent = countdown / disappearingTime;
+            percent = countdown / reappearingTime;
 
             col.a = percent;
 
