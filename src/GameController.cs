@@ -382,13 +382,13 @@ public class GameController : MonoBehaviour
         CheckRate();
         GameData.instance.coins = coins;
         // Progress and the leaderboard update only when the level is at or past the best reached;
-        // coins are saved just then.
+        // coins are saved after every win.
         if (IntersceneData.currentLevel >= GameData.instance.levelsPassed)
         {
             GameData.instance.levelsPassed = IntersceneData.currentLevel;
             PlayGamesScript.AddScoreToLeaderboard("YOUR_LEADERBOARD_ID", GameData.instance.levelsPassed);
-            GameData.instance.SaveData();
         }
+        GameData.instance.SaveData();
     }
     public void TurnOffPlayer()
     {

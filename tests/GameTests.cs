@@ -232,11 +232,15 @@ public class GameTests
         Assert.True(Play.Logged("Audio: ClosedGoal") && !Game.gameOver);
         Moves("luuduu");
         Assert.True(Shown(Game.victoryScreen) && PlayerPrefs.GetInt("Coins") == 60 && PlayerPrefs.GetInt("LevelsPassed") == 2);
-        Host.logs.Clear();
-        Load(1);
+        Load(3);
         StartAndWait();
-        Moves("uuu");
-        Assert.True(Shown(Game.victoryScreen) && PlayerPrefs.GetInt("LevelsPassed") == 2 && !Play.Logged("Leaderboard"));
+        Moves("uJu");
+        Host.logs.Clear();
+        Load(2);
+        StartAndWait();
+        Moves("uuluuduu");
+        Assert.True(Shown(Game.victoryScreen) && PlayerPrefs.GetInt("LevelsPassed") == 3 && !Play.Logged("Leaderboard"));
+        Assert.Equal(70, PlayerPrefs.GetInt("Coins"));
     }
 
     [Fact]
