@@ -136,7 +136,7 @@ public static class Levels
     }
 
     /// <summary>A small trigger marker, so the scripts' short sweeps meet only what they should.</summary>
-    static GameObject Piece(string name, Transform parent, Vector3 position, string tag, float size = 0.2f)
+    public static GameObject Piece(string name, Transform parent, Vector3 position, string tag, float size = 0.2f)
     {
         GameObject piece = Kit.AddObject(name, parent);
         piece.transform.position = position;

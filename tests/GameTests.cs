@@ -83,11 +83,7 @@ public class GameTests
     /// <summary>A marker on the Waypoints layer, as the levels lay them, at a spot off the ball's path.</summary>
     static void Marker(string tag, Vector3 position)
     {
-        GameObject marker = Kit.AddObject(tag);
-        marker.tag = tag;
-        marker.layer = LayerMask.NameToLayer("Waypoints");
-        marker.transform.position = position;
-        marker.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        Levels.Piece(tag, null, position, tag).layer = LayerMask.NameToLayer("Waypoints");
     }
 
     [Fact]
