@@ -271,17 +271,8 @@ public class GameController : MonoBehaviour
     }
     public void UpdateTimer()
     {
-        bool b;
         // At 10 s or more whole seconds are shown; below that one decimal, e.g. 9.4.
-        if (levelTime >= 10f) 
-        {
-            b = true;
-        }
-        else
-        {
-            b = false;
-        }
-        if(b)
+        if (levelTime >= 10f)
         {
             timerText.SetText(Mathf.RoundToInt(levelTime).ToString());
 
@@ -407,7 +398,7 @@ public class GameController : MonoBehaviour
     {
         fader.FadeOutScene("Game", false);
         // Resets gravity, which gameplay may have turned, before the level reloads.
-        Physics.gravity = new Vector3(0f, -9.81f, 0f); ;
+        Physics.gravity = new Vector3(0f, -9.81f, 0f);
     }
     public IEnumerator FadeIn(CanvasGroup cg)
     {

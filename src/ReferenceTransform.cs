@@ -22,8 +22,6 @@ public class ReferenceTransform : MonoBehaviour
     {
         WaypointMovement.instance.rolling = true;
 
-        var startRot = transform.rotation;
-        var endRot = transform.eulerAngles + (transform.up * 90);
         float t = 0.0f;
 
         float rollingTime = WaypointMovement.instance.turningTime;
@@ -58,8 +56,6 @@ public class ReferenceTransform : MonoBehaviour
         WaypointMovement.instance.rolling = true;
         WaypointMovement.instance.turning = true;
 
-        var startRot = transform.rotation;
-        var endRot = transform.eulerAngles + (transform.up * 90 * direction);
         float t = 0.0f;
 
         float rollingTime = WaypointMovement.instance.turningTime;
@@ -94,8 +90,6 @@ public class ReferenceTransform : MonoBehaviour
         WaypointMovement.instance.rolling = true;
         WaypointMovement.instance.turning = true;
 
-        var startRot = transform.rotation;
-        var endRot = transform.eulerAngles + (transform.up * 180 * dir);
         float t = 0.0f;
 
         float rollingTime = WaypointMovement.instance.turningTime;

@@ -58,10 +58,9 @@ public class WaypointMovement : MonoBehaviour
         reference = FindObjectOfType<ReferenceTransform>();
 
         // The chosen ball model is parented first, so its height of 1 is local to the ball.
-        var activeBall = Instantiate(BallCollection.instance.balls[GameData.instance.activeBall].ball);
+        activeBall = Instantiate(BallCollection.instance.balls[GameData.instance.activeBall].ball);
         activeBall.transform.parent = ball.transform;
         activeBall.transform.localPosition = new Vector3(0, 1, 0);
-        this.activeBall = activeBall;
 
         ballLight.color = BallCollection.instance.balls[GameData.instance.activeBall].lightColor;
     }
