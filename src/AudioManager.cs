@@ -47,15 +47,15 @@ public class AudioManager : MonoBehaviour
     }
     public bool IsPlaying(string name)
     {
-        bool b = false;
+        bool playing = false;
         // Only the music array is searched, so asking about a sound-effect name always returns
         // false.
         Sound s = Array.Find(music, Sound => Sound.name == name);
         if (s != null)
         {
-            b = s.source.isPlaying;
+            playing = s.source.isPlaying;
         }
-        return b;
+        return playing;
     }
     public void PlaySFX(string name)
     {

@@ -451,15 +451,15 @@ public class GameController : MonoBehaviour
         {
             return;
         }
-        bool check = true;
+        bool allColored = true;
         for(int i = 0; i<tiles.Length; i++)
         {
             if(!tiles[i].changed)
             {
-                check = false;
+                allColored = false;
             }
         }
-        if(check)
+        if(allColored)
         {
             // On mixed levels colouring every tile does not win; the goal still waits for all
             // keys.

@@ -24,12 +24,12 @@ public class ReferenceTransform : MonoBehaviour
 
         float t = 0.0f;
 
-        float rollingTime = WaypointMovement.instance.turningTime;
+        float turningTime = WaypointMovement.instance.turningTime;
 
-        while (t < rollingTime)
+        while (t < turningTime)
         {
             t += Time.deltaTime;
-            if (t < rollingTime)
+            if (t < turningTime)
                 transform.Rotate(transform.right * Time.deltaTime / WaypointMovement.instance.turningTime * 90, Space.World);
 
             yield return null;
@@ -58,12 +58,12 @@ public class ReferenceTransform : MonoBehaviour
 
         float t = 0.0f;
 
-        float rollingTime = WaypointMovement.instance.turningTime;
+        float turningTime = WaypointMovement.instance.turningTime;
 
-        while (t < rollingTime)
+        while (t < turningTime)
         {
             t += Time.deltaTime;
-            if (t < rollingTime)
+            if (t < turningTime)
                 transform.Rotate(transform.up * Time.deltaTime / WaypointMovement.instance.turningTime * 90 * direction, Space.World);
 
             yield return null;
@@ -92,12 +92,12 @@ public class ReferenceTransform : MonoBehaviour
 
         float t = 0.0f;
 
-        float rollingTime = WaypointMovement.instance.turningTime;
+        float turningTime = WaypointMovement.instance.turningTime;
 
-        while (t < rollingTime)
+        while (t < turningTime)
         {
             t += Time.deltaTime;
-            if (t < rollingTime)
+            if (t < turningTime)
                 transform.Rotate(transform.up * Time.deltaTime / WaypointMovement.instance.turningTime * 180 * dir, Space.World);
 
             yield return null;

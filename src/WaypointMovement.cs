@@ -245,7 +245,7 @@ public class WaypointMovement : MonoBehaviour
 
     public bool ScanJump()
     {
-        bool foundReduction = false;
+        bool foundLanding = false;
 
         RaycastHit[] hitsA;
         hitsA = Physics.SphereCastAll(transform.position, 0.3f, Vector3.one, 0.1f, 1 << LayerMask.NameToLayer("Waypoints"));
@@ -256,12 +256,12 @@ public class WaypointMovement : MonoBehaviour
             {
                 if (hit.transform.up == reference.transform.up)
                 {
-                    foundReduction = true;
+                    foundLanding = true;
                 }
             }
         }
 
-        return foundReduction;
+        return foundLanding;
     }
 
     public IEnumerator RollForward()
@@ -326,15 +326,15 @@ public class WaypointMovement : MonoBehaviour
         Vector3 startPos = reference.transform.position;
         Vector3 endPos = way.tween;
 
-        float effect = rollingTime / 2;
+        float halfTime = rollingTime / 2;
 
-        while (countdown < effect)
+        while (countdown < halfTime)
         {
             rotationRatio = degreesToRotate * 3 * Time.deltaTime;
             ball.transform.Rotate(reference.transform.right, rotationRatio);
 
             countdown += Time.deltaTime;
-            percent = countdown / effect;
+            percent = countdown / halfTime;
 
             Vector3 tempPos = Vector3.LerpUnclamped(startPos, endPos, rollingCurve.Evaluate(percent));
 
@@ -351,13 +351,13 @@ public class WaypointMovement : MonoBehaviour
         startPos = endPos;
         endPos = way.target;
 
-        while (countdown < effect)
+        while (countdown < halfTime)
         {
             rotationRatio = degreesToRotate * 3 * Time.deltaTime;
             ball.transform.Rotate(reference.transform.right, rotationRatio);
 
             countdown += Time.deltaTime;
-            percent = countdown / effect;
+            percent = countdown / halfTime;
 
             Vector3 tempPos = Vector3.LerpUnclamped(startPos, endPos, rollingCurve.Evaluate(percent));
 
