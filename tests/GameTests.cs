@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using TMPro;
 using Xunit;
 
-/// <summary>Jobs 8-19: the Game scene and the example's levels, played through its buttons and joystick drags.</summary>
+/// <summary>The Game scene and the example's levels, played through its buttons and joystick drags.</summary>
 public class GameTests
 {
     const string Store = "https://play.google.com/store/apps/details?id=com.example.rollingball";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 24, the older PlayerController built into the Game scene, and job 25, the animations.</summary>
+/// <summary>The older PlayerController built into the Game scene, and the animations.</summary>
 public class PlayerTests
 {
     static void Run(float seconds) => GameTests.Run(seconds);

@@ -25,7 +25,7 @@ public class StoreTests
         Assert.True(Buyable(entries[1]) && entries[1].price.text == "40 coins");
     }
 
-    // Issue 6: the entry switched to Equip even when the coin check refused the purchase.
+    // The entry must not switch to Equip when the coin check refuses the purchase.
     [Fact]
     public void Shop_BuyButtonStaysWithTooFewCoinsAndSwitchesWithEnough()
     {
