@@ -107,7 +107,7 @@ public class Collectible : MonoBehaviour
 
     public void Rotate()
     {
-        // degreesToRotate is per second. At 90 and 60 fps this is 1.5 degrees per frame.
+        // degreesToRotate is per second, so the spin speed does not depend on the frame rate.
         rotationRatio = degreesToRotate * Time.deltaTime;
         transform.Rotate(rotationRatio * rotationVector);
     }

@@ -18,7 +18,7 @@ public class MenuSpinner : MonoBehaviour
     {
         int level = GameData.instance.levelsPassed;
 
-        // The thresholds 9, 19, 29 and 39 match the ten-level theme blocks, one block behind the
+        // The thresholds 9, 19, 29 and 39 match the ten-level theme blocks: each is one below the
         // next theme's first level.
         if (level >= 9)
         {
