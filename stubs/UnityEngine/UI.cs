@@ -1,5 +1,4 @@
-// Stand-in for the engine's UI packages: UnityEngine.UI (Image, Button, ScrollRect), UnityEngine.Events and
-// TextMeshPro's TextMeshProUGUI.
+// Stand-in for the engine's UI packages: UnityEngine.UI (Image, Button, ScrollRect) and UnityEngine.Events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,15 +48,5 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public float verticalNormalizedPosition;
-    }
-}
-
-namespace TMPro
-{
-    public class TextMeshProUGUI : UnityEngine.Behaviour
-    {
-        public string text = "";
-
-        public void SetText(string value) { text = value; }
     }
 }
