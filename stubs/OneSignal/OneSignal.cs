@@ -13,8 +13,6 @@ namespace OneSignalPush
     {
         public enum OSInFocusDisplayOption
         {
-            None,
-            InAppAlert,
             Notification
         }
 

@@ -26,8 +26,8 @@ namespace UnityEngine
         internal static void Clear() { deltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Escape }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public struct Touch
     {
