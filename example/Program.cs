@@ -83,8 +83,8 @@ public static class Program
         return true;
     }
 
-    /// <summary>A joystick drag of 200 px for a tenth of a second, then the release and a second of frames.</summary>
-    public static void Drag(string direction)
+    /// <summary>A joystick drag of 200 px for a tenth of a second, then the release and `then` seconds of frames.</summary>
+    public static void Drag(string direction, float then = 1f)
     {
         Vector2 start = new Vector2(400, 400);
         Vector2 offset = direction == "up" ? new Vector2(0, 200) : direction == "down" ? new Vector2(0, -200)
@@ -104,7 +104,7 @@ public static class Program
             }
         }
         Input.SetMouse(false, start + offset);
-        Host.Run(1f, Step);
+        Host.Run(then, Step);
     }
 
     public static string State()

@@ -57,17 +57,10 @@ public class GameTests
         Run(1.5f);
     }
 
-    /// <summary>A joystick drag of 200 px held for six frames, then the release and `then` seconds.</summary>
+    /// <summary>The start command's joystick drag: u, d, l or r, then the release and `then` seconds.</summary>
     static void Drag(char way, float then = 1)
     {
-        Vector2 start = new Vector2(400, 400);
-        Vector2 to = start + (way == 'u' ? Vector2.up : way == 'd' ? -Vector2.up : way == 'l' ? -Vector2.right : Vector2.right) * 200;
-        for (int i = 0; i < 8; i++)
-        {
-            Input.SetMouse(i < 7, i == 0 ? start : to);
-            Host.Frame(Program.Step);
-        }
-        Run(then);
+        Program.Drag(way == 'u' ? "up" : way == 'd' ? "down" : way == 'l' ? "left" : "right", then);
     }
 
     /// <summary>u, d, l, r: a drag that way; J: tap Jump.</summary>
